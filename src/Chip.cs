@@ -1,0 +1,8 @@
+namespace BackgammonMobile
+{
+    internal enum Chip
+    {
+        Blue,
+        Red
+    }
+}

@@ -1,0 +1,10 @@
+namespace BackgammonMobile
+{
+    internal enum Movement
+    {
+        Up,
+        Down,
+        Left,
+        Right
+    }
+}
