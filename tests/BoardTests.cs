@@ -160,6 +160,27 @@ namespace BackgammonMobile
                 Set(board, "_selectedIndex", 4);
                 Press(board, Keys.D5);
                 Assert.Equal(1, Count(board, 0, Chip.Red));
+
+                // A hit chip must come home again before its side bears off.
+                SetPoint(board, 2, Chip.Red, 13);
+                SetPoint(board, 3, Chip.Red, 1);
+                SetPoint(board, 24, Chip.Blue, 14);
+                SetPoint(board, 26, Chip.Blue, 1);
+                Set(board, "_turn", Chip.Blue);
+                Set(board, "_selectedIndex", 26);
+                Press(board, Keys.D3);
+                Set(board, "_turn", Chip.Red);
+                SetDice(board, 5, 2);
+                Set(board, "_selectedIndex", 27);
+                Press(board, Keys.D5);
+                Set(board, "_selectedIndex", 2);
+                Press(board, Keys.D2);
+                Assert.Equal(13, Count(board, 2));
+                SetPoint(board, 20, Chip.Red, 0);
+                SetPoint(board, 7, Chip.Red, 1);
+                Set(board, "_selectedIndex", 7);
+                Press(board, Keys.D2);
+                Assert.True(Get<bool>(board, "_showRedExit"));
             }
         }
 
